@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class MainMenuSidebar : MonoBehaviour {
+
+	Transform[] buttons;
+
+	private static MainMenuButton[] GetMenuButtons(){
+		return new []{MainMenuButton.Sound, MainMenuButton.Options};
+	}
+
+	// Use this for initialization
+	void Awake () {
+        Transform mTransform = this.GetComponent<Transform>();
+		// Order must follow the MainMenuButton values, since positions are cast to that enum.
+		buttons = new []{
+			mTransform.FindChildByName("Credits"),
+			mTransform.FindChildByName("Exit"),
+          mTransform.FindChildByName("UserSelection"),
+			mTransform.FindChildByName("Sound"),
+			mTransform.FindChildByName("Options"),
+			mTransform.FindChildByName("Achievements")
+		};
+
+		PlaceButtons();
+	}
+	
+	void PlaceButtons () {
+
+		MainMenuButton[] placed = GetMenuButtons();
+		for(int i = 0; i < buttons.Length; i ++){
+			buttons[i].gameObject.SetActive(placed.Contains((MainMenuButton)i));
+		}
+		for(int i = 0; i < placed.Length; i ++){
+			// Sound takes sibling index 0 and Options index 1.
+			buttons[(int)placed[i]].SetSiblingIndex(i);
+		}
+	}
+}

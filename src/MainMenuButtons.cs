@@ -20,15 +20,17 @@ public class MainMenuButtons : MonoBehaviour {
 	float targetAlpha;
 	private Action targetAction;
 	private bool initialized = false;
+	CanvasGroup canvasGroup;
 
 	void Awake () {
-	
+		canvasGroup = GetComponent<CanvasGroup>();
 	}
 
 	// Use this for initialization
 	void Start () {
 		open = false;
 		initialized = true;
+		FadeIn();
 	}
 
 	public void FadeIn(){
@@ -143,6 +145,6 @@ public class MainMenuButtons : MonoBehaviour {
 		// While disabled, alpha is frozen and a running fade makes no progress.
 		if(!enabled)return;
 		currentAlpha = alpha;
-
+		canvasGroup.alpha = alpha;
 	}
 }

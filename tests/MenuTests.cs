@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -83,5 +85,74 @@ public class MenuTests {
 		}
 		sidebar.AddComponent<MainMenuSidebar> ();
 		Assert.Equal ("Sound,Options", ActiveChildren (panel.transform));
+	}
+
+	static (GameObject, MainMenuButtons) Menu () {
+		new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var menu = new GameObject ("MainMenu");
+		menu.AddComponent<CanvasGroup> ();
+		var buttons = menu.AddComponent<MainMenuButtons> ();
+		buttons.fadeTime = 0.5f;
+		return (menu, buttons);
+	}
+
+	static void Frames (int count, GameObject root) {
+		for (int i = 0; i < count; i++) {
+			PlayerLoop.Frame (0.1f, root);
+		}
+	}
+
+	[Fact]
+	public void MenuFadesInAndIgnoresButtonsUntilShown () {
+		var (menu, buttons) = Menu ();
+		Frames (4, menu);
+		Assert.False (buttons.IsAvailable);
+		buttons.PlayEvent ();
+		Frames (1, menu);
+		Assert.Equal ((1f, true), (menu.GetComponent<CanvasGroup> ().alpha, buttons.IsAvailable));
+	}
+
+	[Fact]
+	public void PlayFadesTheMenuOutThenDeactivatesItAndClearsTheSelection () {
+		var (menu, buttons) = Menu ();
+		Frames (5, menu);
+		EventSystem.current.SetSelectedGameObject (menu);
+		buttons.PlayEvent ();
+		Frames (4, menu);
+		Assert.True (menu.activeSelf);
+		Frames (2, menu);
+		Assert.Equal ((0f, false, null), (menu.GetComponent<CanvasGroup> ().alpha, menu.activeSelf, EventSystem.current.currentSelectedGameObject));
+	}
+
+	[Fact]
+	public void AchievementsSignsInThenShowsTheirUIAndTheMenuStays () {
+		Social.localUser = new LocalUser ();
+		var (menu, buttons) = Menu ();
+		Frames (5, menu);
+		var output = new StringWriter ();
+		Console.SetOut (output);
+		buttons.AchievementsEvent ();
+		Assert.True (Social.localUser.authenticated);
+		Assert.DoesNotContain ("Achievements UI", output.ToString ());
+		buttons.AchievementsEvent ();
+		Assert.Contains ("Achievements UI", output.ToString ());
+		Frames (1, menu);
+		Assert.Equal ((1f, true), (menu.GetComponent<CanvasGroup> ().alpha, buttons.IsAvailable));
+	}
+
+	[Fact]
+	public void SoundTogglesOnlyOnTheShownMenu () {
+		var (menu, buttons) = Menu ();
+		Frames (1, menu);
+		bool on = AudioManager.active;
+		buttons.ToggleSoundEvent ();
+		Assert.Equal (on, AudioManager.active);
+		Frames (4, menu);
+		buttons.ToggleSoundEvent ();
+		Assert.Equal ((!on, on ? 0f : 1f), (AudioManager.active, AudioListener.volume));
+		buttons.SoundEvent = !on;
+		Assert.Equal (!on, AudioManager.active);
+		buttons.SoundEvent = on;
+		Assert.Equal ((on, on ? 1f : 0f), (AudioManager.active, AudioListener.volume));
 	}
 }

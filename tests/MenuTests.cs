@@ -1,158 +1,118 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 // The stand-in's statics are shared by every test.
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 public class MenuTests {
-	static GameObject Child (string name, GameObject parent) {
-		var child = new GameObject (name);
-		child.transform.parent = parent.transform;
-		return child;
+	static MenuScene Shown () {
+		var scene = new MenuScene ();
+		Frames (5, scene);
+		return scene;
 	}
 
-	static string ActiveChildren (Transform parent) =>
-		string.Join (",", parent.Cast<Transform> ().Where (child => child.gameObject.activeSelf).Select (child => child.name));
-
-	static GameObject Pyramid () {
-		var pyramid = new GameObject ("Pyramid");
-		var buttons = new [] { "Play", "Credits", "Exit", "UserSelection", "Sound", "Options", "Achievements" }
-			.Select (name => Child (name, pyramid).transform).ToArray ();
-		var script = pyramid.AddComponent<MainMenuPyramid> ();
-		(script.play, script.credits, script.exit, script.userSelection) = (buttons[0], buttons[1], buttons[2], buttons[3]);
-		(script.sound, script.options, script.achievements) = (buttons[4], buttons[5], buttons[6]);
-		return pyramid;
+	static void Frames (int count, MenuScene scene) {
+		for (int i = 0; i < count; i++) {
+			scene.Frame ();
+		}
 	}
 
 	[Fact]
 	public void TitleFitsItsRectAndTheLongestText () {
-		var title = new GameObject ("Title");
-		var rectTransform = title.GetComponent<RectTransform> ();
-		rectTransform.rect = new Rect (300, 100);
-		var text = title.AddComponent<Text> ();
-		text.text = "Menu";
-		var layout = title.AddComponent<LayoutElement> ();
-		var fitter = title.AddComponent<FontSizeFromRectSize> ();
-		// At size 100, "MainMenu" is 400 wide and 100 high, so 0.25 per pixel of width and 1 of height.
-		fitter.allowedTexts = new [] { "MainMenu" };
-		PlayerLoop.Frame (0.1f, title);
-		Assert.Equal ((74, 400f), (text.fontSize, layout.preferredWidth));
-
-		text.text = "Main Menu Titles";
-		PlayerLoop.Frame (0.1f, title);
-		Assert.Equal ((37, 800f), (text.fontSize, layout.preferredWidth));
-
-		fitter.fontSizeMode = FontSizeFromRectSize.FontSizeMode.FromWidth;
-		rectTransform.rect = new Rect (400, 100);
-		PlayerLoop.Frame (0.1f, title);
-		Assert.Equal ((49, 50f), (text.fontSize, layout.preferredHeight));
+		var scene = new MenuScene ();
+		scene.Frame ();
+		// At size 100, the longest text, "The Main Menu", is 650 x 100: 400 x 100 fits size 61.
+		Assert.Equal ((61, 650f), (scene.text.fontSize, scene.layout.preferredWidth));
+		scene.Apply ("text Welcome to the menu");
+		scene.Frame ();
+		Assert.Equal ((41, 950f), (scene.text.fontSize, scene.layout.preferredWidth));
+		scene.title.GetComponent<FontSizeFromRectSize> ().fontSizeMode = FontSizeFromRectSize.FontSizeMode.FromWidth;
+		scene.Apply ("size 800 100");
+		scene.Frame ();
+		Assert.Equal ((83, 85f), (scene.text.fontSize, scene.layout.preferredHeight));
 	}
 
 	[Fact]
 	public void PyramidShowsCreditsThenExitBesidePlay () {
-		new GameObject ("EventSystem").AddComponent<EventSystem> ();
-		new GameObject ("Controller").AddComponent<ControllerHandler> ();
-		var pyramid = Pyramid ();
-		PlayerLoop.Frame (0.1f, pyramid);
-		Assert.Equal ("Credits,Exit,Play", ActiveChildren (pyramid.transform));
+		var scene = new MenuScene ();
+		scene.Frame ();
+		Assert.Equal ("Credits,Exit,Play", MenuScene.ActiveChildren (scene.pyramid));
 	}
 
 	[Fact]
 	public void LostFocusFallsBackToPlayUnderKeyboardOrController () {
-		var eventSystem = new GameObject ("EventSystem").AddComponent<EventSystem> ();
-		var controller = new GameObject ("Controller");
-		controller.AddComponent<ControllerHandler> ();
-		var pyramid = Pyramid ();
-		foreach (var (key, selected) in new [] { (KeyCode.Space, "Play"), (KeyCode.Mouse0, null), (KeyCode.JoystickButton0, "Play") }) {
-			eventSystem.SetSelectedGameObject (null);
-			Input.PressKey (key);
-			PlayerLoop.Frame (0.1f, controller, pyramid);
-			Assert.Equal (selected, eventSystem.currentSelectedGameObject?.name);
+		var scene = new MenuScene ();
+		foreach (var (line, selected) in new [] { ("key Space", "Play"), ("key Mouse0", null), ("key JoystickButton0", "Play") }) {
+			EventSystem.current.SetSelectedGameObject (null);
+			scene.Apply (line);
+			scene.Frame ();
+			Assert.Equal (selected, EventSystem.current.currentSelectedGameObject?.name);
 		}
 	}
 
 	[Fact]
 	public void SidebarFindsItsNestedButtonsAndShowsSoundThenOptions () {
 		var sidebar = new GameObject ("Sidebar");
-		var panel = Child ("Panel", sidebar);
+		var panel = MenuScene.Child ("Panel", sidebar);
 		foreach (string name in new [] { "Achievements", "Options", "Sound", "UserSelection", "Exit", "Credits" }) {
-			Child (name, panel);
+			MenuScene.Child (name, panel);
 		}
 		sidebar.AddComponent<MainMenuSidebar> ();
-		Assert.Equal ("Sound,Options", ActiveChildren (panel.transform));
-	}
-
-	static (GameObject, MainMenuButtons) Menu () {
-		new GameObject ("EventSystem").AddComponent<EventSystem> ();
-		var menu = new GameObject ("MainMenu");
-		menu.AddComponent<CanvasGroup> ();
-		var buttons = menu.AddComponent<MainMenuButtons> ();
-		buttons.fadeTime = 0.5f;
-		return (menu, buttons);
-	}
-
-	static void Frames (int count, GameObject root) {
-		for (int i = 0; i < count; i++) {
-			PlayerLoop.Frame (0.1f, root);
-		}
+		Assert.Equal ("Sound,Options", MenuScene.ActiveChildren (panel));
 	}
 
 	[Fact]
 	public void MenuFadesInAndIgnoresButtonsUntilShown () {
-		var (menu, buttons) = Menu ();
-		Frames (4, menu);
-		Assert.False (buttons.IsAvailable);
-		buttons.PlayEvent ();
-		Frames (1, menu);
-		Assert.Equal ((1f, true), (menu.GetComponent<CanvasGroup> ().alpha, buttons.IsAvailable));
+		var scene = new MenuScene ();
+		Frames (4, scene);
+		Assert.False (scene.buttons.IsAvailable);
+		scene.buttons.PlayEvent ();
+		scene.Frame ();
+		Assert.Equal ((1f, true), (scene.canvasGroup.alpha, scene.buttons.IsAvailable));
 	}
 
 	[Fact]
 	public void PlayFadesTheMenuOutThenDeactivatesItAndClearsTheSelection () {
-		var (menu, buttons) = Menu ();
-		Frames (5, menu);
-		EventSystem.current.SetSelectedGameObject (menu);
-		buttons.PlayEvent ();
-		Frames (4, menu);
-		Assert.True (menu.activeSelf);
-		Frames (2, menu);
-		Assert.Equal ((0f, false, null), (menu.GetComponent<CanvasGroup> ().alpha, menu.activeSelf, EventSystem.current.currentSelectedGameObject));
+		var scene = Shown ();
+		EventSystem.current.SetSelectedGameObject (scene.menu);
+		scene.buttons.PlayEvent ();
+		Frames (4, scene);
+		Assert.True (scene.menu.activeSelf);
+		Frames (2, scene);
+		Assert.Equal ((0f, false, null), (scene.canvasGroup.alpha, scene.menu.activeSelf, EventSystem.current.currentSelectedGameObject));
 	}
 
 	[Fact]
 	public void AchievementsSignsInThenShowsTheirUIAndTheMenuStays () {
 		Social.localUser = new LocalUser ();
-		var (menu, buttons) = Menu ();
-		Frames (5, menu);
+		var scene = Shown ();
 		var output = new StringWriter ();
 		Console.SetOut (output);
-		buttons.AchievementsEvent ();
+		scene.buttons.AchievementsEvent ();
 		Assert.True (Social.localUser.authenticated);
 		Assert.DoesNotContain ("Achievements UI", output.ToString ());
-		buttons.AchievementsEvent ();
+		scene.buttons.AchievementsEvent ();
 		Assert.Contains ("Achievements UI", output.ToString ());
-		Frames (1, menu);
-		Assert.Equal ((1f, true), (menu.GetComponent<CanvasGroup> ().alpha, buttons.IsAvailable));
+		scene.Frame ();
+		Assert.Equal ((1f, true), (scene.canvasGroup.alpha, scene.buttons.IsAvailable));
 	}
 
 	[Fact]
 	public void SoundTogglesOnlyOnTheShownMenu () {
-		var (menu, buttons) = Menu ();
-		Frames (1, menu);
+		var scene = new MenuScene ();
+		scene.Frame ();
 		bool on = AudioManager.active;
-		buttons.ToggleSoundEvent ();
+		scene.buttons.ToggleSoundEvent ();
 		Assert.Equal (on, AudioManager.active);
-		Frames (4, menu);
-		buttons.ToggleSoundEvent ();
+		Frames (4, scene);
+		scene.buttons.ToggleSoundEvent ();
 		Assert.Equal ((!on, on ? 0f : 1f), (AudioManager.active, AudioListener.volume));
-		buttons.SoundEvent = !on;
+		scene.buttons.SoundEvent = !on;
 		Assert.Equal (!on, AudioManager.active);
-		buttons.SoundEvent = on;
+		scene.buttons.SoundEvent = on;
 		Assert.Equal ((on, on ? 1f : 0f), (AudioManager.active, AudioListener.volume));
 	}
 }

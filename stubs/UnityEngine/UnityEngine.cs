@@ -153,7 +153,7 @@ namespace UnityEngine {
 			text.Split ('\n').Length * settings.fontSize * settings.lineSpacing;
 	}
 
-	public enum KeyCode { None, Return = 13, Space = 32, UpArrow = 273, DownArrow, Mouse0 = 323, Mouse1, JoystickButton0 = 330 }
+	public enum KeyCode { Space = 32, Mouse0 = 323, JoystickButton0 = 330 }
 
 	// A key that the host presses is down for the next frame only.
 	public static class Input {

@@ -20,8 +20,7 @@ public class MainMenuPyramid : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        Transform mTransform = this.transform;
-        canvasGroup = mTransform.GetComponent<CanvasGroup>();
+        canvasGroup = GetComponent<CanvasGroup>();
 
 
         // Order must follow the MainMenuButton values, since each index is cast to that enum. Play

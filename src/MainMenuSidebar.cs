@@ -11,15 +11,14 @@ public class MainMenuSidebar : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-        Transform mTransform = this.GetComponent<Transform>();
 		// Order must follow the MainMenuButton values, since positions are cast to that enum.
 		buttons = new []{
-			mTransform.FindChildByName("Credits"),
-			mTransform.FindChildByName("Exit"),
-          mTransform.FindChildByName("UserSelection"),
-			mTransform.FindChildByName("Sound"),
-			mTransform.FindChildByName("Options"),
-			mTransform.FindChildByName("Achievements")
+			transform.FindChildByName("Credits"),
+			transform.FindChildByName("Exit"),
+			transform.FindChildByName("UserSelection"),
+			transform.FindChildByName("Sound"),
+			transform.FindChildByName("Options"),
+			transform.FindChildByName("Achievements")
 		};
 
 		PlaceButtons();

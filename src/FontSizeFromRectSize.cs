@@ -33,8 +33,6 @@ public class FontSizeFromRectSize : MonoBehaviour {
 	/// </summary>
 	void UpdateFontScale(){
 		TextGenerationSettings settings = GetGenerationSettings(cachedText, 100);
-		fontPerWidth = Mathf.Infinity;
-		fontPerHeight = Mathf.Infinity;
 		fontPerWidth = 100/cachedText.cachedTextGeneratorForLayout.GetPreferredWidth(cachedText.text,settings);
 		fontPerHeight = 100/cachedText.cachedTextGeneratorForLayout.GetPreferredHeight(cachedText.text,settings);
 

@@ -116,7 +116,6 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public const float Infinity = float.PositiveInfinity;
 		public static float Min (float a, float b) => a < b ? a : b;
 		public static int Min (int a, int b) => a < b ? a : b;
 		public static float Ceil (float f) => MathF.Ceiling (f);

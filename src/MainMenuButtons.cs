@@ -136,7 +136,6 @@ public class MainMenuButtons : MonoBehaviour {
 			open = targetAlpha == 1;
 			if(targetAction != null){
 				EventSystem.current.SetSelectedGameObject(null);
-				EventSystem.current.SetSelectedGameObject(null);
 				targetAction.Invoke();
 			}
 		}
